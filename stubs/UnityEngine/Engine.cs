@@ -10,7 +10,7 @@ namespace UnityEngine
         // One frame: Start to each behaviour not yet started, then Update to each still enabled.
         public static void Frame(params KeyCode[] keysDown)
         {
-            var behaviours = GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+            var behaviours = GameObject.sceneComponents.OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
             Input.keysDown = keysDown;
             foreach (var behaviour in behaviours)
             {
@@ -28,7 +28,7 @@ namespace UnityEngine
         // Ends the game: OnApplicationQuit to each live behaviour, then every object left is destroyed.
         public static void Quit()
         {
-            foreach (var behaviour in GameObject.scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (var behaviour in GameObject.sceneComponents.OfType<MonoBehaviour>().ToList())
             {
                 if (behaviour != null) Send(behaviour, "OnApplicationQuit");
             }

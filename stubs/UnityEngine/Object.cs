@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return GameObject.scene.SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            return GameObject.sceneComponents.FirstOrDefault(type.IsInstanceOfType);
         }
 
         internal virtual void Remove()
@@ -44,6 +44,7 @@ namespace UnityEngine
         // The live GameObjects, oldest first.
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
+        internal static IEnumerable<Component> sceneComponents => scene.SelectMany(g => g.components);
 
         public string tag = "Untagged";
         public Transform transform { get; }
