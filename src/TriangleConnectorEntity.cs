@@ -33,9 +33,8 @@ public class TriangleConnectorEntity : MonoBehaviour
     {
         if (objectA != null && objectB != null)
         {
-            // Space is tested before the zone check, so it confirms even when objectB is outside
-            // the zone and no triangle exists.
-            if (Input.GetKeyDown(KeyCode.Space)) // Confirm on Space key press
+            // Space confirms only while a triangle exists, so not while objectB is outside the zone.
+            if (Input.GetKeyDown(KeyCode.Space) && triangleInstance != null) // Confirm on Space key press
             {
                 ConfirmEntities();
             }
@@ -108,9 +107,9 @@ public class TriangleConnectorEntity : MonoBehaviour
         triangleInstance = new GameObject("Triangle");
         triangleInstance.transform.SetParent(transform);
         triangleInstance.tag = "bubble";
-    // The new object sits at the parent's origin, so this changes only z; the mesh vertices are
-    // world positions, so the drawn triangle lines up with the objects only while this object has
-    // no offset, rotation or scale.
+    // SetParent keeps the new object at the world origin, so this changes only z; the mesh vertices
+    // are world positions, so the drawn triangle lines up with the objects unless this object is
+    // tilted out of the XY plane, or both rotated and unevenly scaled.
     Vector3 currentPosition = triangleInstance.transform.localPosition;
 
     // Set the z value to 1
@@ -134,9 +133,9 @@ public class TriangleConnectorEntity : MonoBehaviour
 
         if (meshFilter != null)
         {
-            // A fresh Mesh is built every frame while objectB stays in the zone, rather than
-            // editing the current one.
-            Mesh mesh = new Mesh();
+            // The triangle's one Mesh (made on first read) is edited every frame while objectB
+            // stays in the zone.
+            Mesh mesh = meshFilter.mesh;
             mesh.vertices = new Vector3[] { tip, base1, base2 };
             mesh.triangles = new int[] { 0, 1, 2 };
             mesh.RecalculateNormals();

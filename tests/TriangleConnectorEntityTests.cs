@@ -72,10 +72,12 @@ public class TriangleConnectorEntityTests : SceneTest
         var again = GameObject.Find("Triangle");
         Assert.NotNull(again);
 
-        // Within the zone the same triangle follows the square, off the axis too.
+        // Within the zone the same triangle and mesh follow the square, off the axis too.
+        var mesh = again.GetComponent<MeshFilter>().mesh;
         connector.objectB.position = new Vector3(2, 0.5f, 0);
         Engine.Frame();
         Assert.Same(again, GameObject.Find("Triangle"));
+        Assert.Same(mesh, again.GetComponent<MeshFilter>().mesh);
         Assert.Equal("(1.21, 0.30, 0.00) (0.86, -0.04, 0.00) (0.74, 0.44, 0.00)", Vertices(again));
     }
 
@@ -83,7 +85,11 @@ public class TriangleConnectorEntityTests : SceneTest
     public void SpaceConfirmsUnderOneParentObject()
     {
         var bubble = Bubble();
-        var connector = Connector(2);
+        var connector = Connector(5);
+        // Outside the zone there is no triangle, so Space does nothing.
+        Engine.Frame(KeyCode.Space);
+        Assert.Null(GameObject.Find("ParentObject"));
+        connector.objectB.position = new Vector3(2, 0, 0);
         Engine.Frame();
         bubble.position = new Vector3(0, 1, 0);
         Engine.Frame(KeyCode.Space);

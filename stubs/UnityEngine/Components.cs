@@ -29,7 +29,14 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh;
+        private Mesh assigned;
+
+        // As in Unity, reading mesh when none is set makes a new one, kept from then on.
+        public Mesh mesh
+        {
+            get => assigned == null ? assigned = new Mesh() : assigned;
+            set => assigned = value;
+        }
     }
 
     public class MeshRenderer : Component

@@ -72,12 +72,12 @@ namespace RENRITIA.Utils
         }
 
         /// <summary>
-        /// Clears the field whenever any component of this type is destroyed, even one that is not
-        /// the cached instance.
+        /// Clears the field when the cached instance is destroyed; another component of this type
+        /// leaves it.
         /// </summary>
         protected void OnDestroy()
         {
-            instance = null;
+            if(instance == this) instance = null;
         }
         
         protected virtual void OnApplicationQuit()
