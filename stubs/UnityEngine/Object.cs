@@ -74,7 +74,7 @@ namespace UnityEngine
 
         internal override void Remove()
         {
-            foreach (var child in scene.FindAll(g => ReferenceEquals(g.transform.parent, transform))) child.Remove();
+            foreach (var child in transform.Cast<Transform>().ToList()) child.gameObject.Remove();
             foreach (var component in components.ToList()) component.Remove();
             scene.Remove(this);
             base.Remove();
