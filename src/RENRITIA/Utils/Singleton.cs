@@ -111,10 +111,9 @@ namespace RENRITIA.Utils
 
             var retInstance = ctor.Invoke(null) as T;
             
-            var singleton = retInstance as Singleton<T>;
             // OnInstantiate runs once, after construction and before the instance is returned to
             // the caller.
-            singleton?.OnInstantiate();
+            retInstance?.OnInstantiate();
 
             return retInstance;
         }
