@@ -82,14 +82,14 @@ public class TriangleConnectorEntity : MonoBehaviour
         Vector3 tip = GetSquareSurfacePoint(objectB, direction) + direction * distanceToSurface;
 
         // Compute the base points (two points on the ellipse surface of objectA)
-        Vector3 objectAPosition = GetEllipseSurfacePoint(objectA, objectB.position) - direction * baseInset;
+        Vector3 baseCenter = GetEllipseSurfacePoint(objectA, objectB.position) - direction * baseInset;
         // Rotates direction 90 degrees in the XY plane, so the base runs across the line between
         // the two objects; any z part of direction is dropped.
         Vector3 perpendicular = new Vector3(-direction.y, direction.x, 0).normalized;
         // The base is centred on the ellipse point, e.g. baseLength 0.5 puts each corner 0.25
         // either side of it.
-        Vector3 base1 = objectAPosition + perpendicular * (baseLength / 2);
-        Vector3 base2 = objectAPosition - perpendicular * (baseLength / 2);
+        Vector3 base1 = baseCenter + perpendicular * (baseLength / 2);
+        Vector3 base2 = baseCenter - perpendicular * (baseLength / 2);
 
         // Generate or update the triangle entity
         GenerateTriangleEntity(tip, base1, base2);
@@ -139,7 +139,6 @@ public class TriangleConnectorEntity : MonoBehaviour
             mesh.vertices = new Vector3[] { tip, base1, base2 };
             mesh.triangles = new int[] { 0, 1, 2 };
             mesh.RecalculateNormals();
-            meshFilter.mesh = mesh;
         }
     }
 
